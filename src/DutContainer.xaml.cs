@@ -574,9 +574,9 @@ namespace Facility.Express
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 TimeSpan span = DateTime.Now - m_beginTime;
-                // The "000" format pads whole seconds to at least three digits and rounds rather
-                // than truncates, so 12.7 s shows as "013" while the tenths digit below shows 7.
-                TimeSecondString = span.TotalSeconds.ToString(DefaultTimeSecondString);
+                // The "000" format pads whole seconds to at least three digits; they are truncated
+                // first, so 12.7 s shows as "012" while the tenths digit below shows 7.
+                TimeSecondString = Math.Truncate(span.TotalSeconds).ToString(DefaultTimeSecondString);
                 // Tenths of a second come from the millisecond part alone: 750 ms gives 7. Integer
                 // division drops the remainder, so this never exceeds 9.
                 TimeDecimalString = (span.Milliseconds / 100).ToString(DefaultTimeDecimalString);
@@ -622,9 +622,8 @@ namespace Facility.Express
         }
         private void PrintingProcess()
         {
-            // The ++ and -- on the volatile counter are not atomic, so three threads updating it
-            // together can leave it off by one.
-            m_activedThread++;
+            // Three threads update the counter, so each change is atomic.
+            Interlocked.Increment(ref m_activedThread);
 
             while (!Program.disposing)
             {
@@ -637,12 +636,12 @@ namespace Facility.Express
                 }
             }
 
-            m_activedThread--;
+            Interlocked.Decrement(ref m_activedThread);
         }
 
         private void PrintingProcessTitle()
         {
-            m_activedThread++;
+            Interlocked.Increment(ref m_activedThread);
 
             while (!Program.disposing)
             {
@@ -654,11 +653,11 @@ namespace Facility.Express
                 }
             }
 
-            m_activedThread--;
+            Interlocked.Decrement(ref m_activedThread);
         }
         private void UpdateDutInfo()
         {
-            m_activedThread++;
+            Interlocked.Increment(ref m_activedThread);
 
             while (!Program.disposing)
             {
@@ -724,7 +723,7 @@ namespace Facility.Express
                     this.PlannedSpeedString = info.PlannedSpeed;//返回计划速率
                 }));
             }
-            m_activedThread--;
+            Interlocked.Decrement(ref m_activedThread);
         }
 
 

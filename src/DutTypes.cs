@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+
 namespace Facility.Express
 {
     /// <summary>
@@ -20,6 +24,40 @@ namespace Facility.Express
     }
 
     public delegate void DutSizeChagedEventHandler(DutContainer sender, DutSizeChangedEventArgs e);
+
+    public delegate void DutLayoutTemplateChangedEventHandler(DutTemplateBoard sender, DutLayoutTemplateChangedEventArgs e);
+
+    /// <summary>
+    /// The mode a unit leaves and the mode it asks for.
+    /// </summary>
+    public class DutSizeChangedEventArgs : EventArgs
+    {
+        public DutSizeChangedEventArgs(DutSizeMode oldMode, DutSizeMode newMode)
+        {
+            OldMode = oldMode;
+            NewMode = newMode;
+        }
+
+        public DutSizeMode OldMode { get; private set; }
+        public DutSizeMode NewMode { get; private set; }
+    }
+
+    /// <summary>
+    /// The units a board laid out, and the grid that holds them.
+    /// </summary>
+    public class DutLayoutTemplateChangedEventArgs : EventArgs
+    {
+        public DutLayoutTemplateChangedEventArgs(bool templateApplied, List<DutContainer> newControls, Grid parentGrid)
+        {
+            TemplateApplied = templateApplied;
+            NewControls = newControls;
+            ParentGrid = parentGrid;
+        }
+
+        public bool TemplateApplied { get; private set; }
+        public List<DutContainer> NewControls { get; private set; }
+        public Grid ParentGrid { get; private set; }
+    }
 
     public enum DutSizeMode
     {

@@ -555,17 +555,17 @@ namespace Facility.Express
             {
                 bool isHaveDutId = Program.mtWrapper.isNeedInputDutID();
                 int iNormal = Program.mtWrapper.inputBarCodeNum();
-                // This loop has no sleep while isStartPopUpFromReday is false, and it checks
-                // Program.disposing only after that call returns true.
+                // Every pass sleeps and checks Program.disposing, whether or not the wrapper is
+                // ready.
                 while (true)
                 {
+                    Thread.Sleep(100);
+                    if(Program.disposing)
+                    {
+                        return;
+                    }
                     if(Program.mtWrapper.isStartPopUpFromReday())
                     {
-                        Thread.Sleep(100);
-                        if(Program.disposing)
-                        {
-                            return;
-                        }
                         if (m_dutControls != null)
                         {
                             //输入需要DUTID

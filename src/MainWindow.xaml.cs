@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 using System.Windows.Threading;
 
-using Wrapper;
+using DemoWrapper;
 
 using MessageBox = System.Windows.MessageBox;
 using Microsoft.Win32;
@@ -22,31 +22,17 @@ namespace Facility.Express
     {
         #region >>> Properties
 
-        public bool DutLoaded { get; private set; }
-
         public event PropertyChangedEventHandler PropertyChanged;
  
         #endregion
 
         #region >>> Primary methods
 
-        public MainWindow()
-        {
-            
-                // Registers with the splash window before InitializeComponent, so polling of
-                // DutLoaded begins during construction.
-                App.SplashForm.ParentMainWindow = this;
-                DataContext = this;
-                // The splash window stays open while this is false.
-                DutLoaded = false;
-                InitializeComponent();
-        }
-
         private void Load_Designated_DUT(Object obj)
         {
             // Setting this lets the splash window close on its next timer tick; no PropertyChanged
             // is raised here.
-            DutLoaded = true;
+            m_loaded = true;
         }
 
         #endregion

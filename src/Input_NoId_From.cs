@@ -6,7 +6,8 @@ using System.Windows.Forms;
 namespace Facility.Express
 {
     /// <summary>
-    /// 测试前输入条码. PopUpFrom shows it from its own non-STA thread, where a WPF window throws,
+    /// 测试前输入条码
+    /// PopUpFrom shows it from its own non-STA thread, where a WPF window throws,
     /// so this is a Windows Forms dialog; it stays on top of the maximized main window.
     /// Enter (what a scanner sends) moves to the next box and accepts in the last; Esc cancels.
     /// </summary>

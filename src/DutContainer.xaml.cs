@@ -629,6 +629,10 @@ namespace Facility.Express
             {
                 // Polls every 5 ms; each valid chunk is appended as one coloured run.
                 Thread.Sleep(5);
+                if (Program.disposing)
+                {
+                    break;
+                }
                 DemoWrapper.PrintingContent content = Program.mtWrapper.GetPrintingContent(m_dutHandle);
                 if (content.bIsValide)
                 {
@@ -646,6 +650,10 @@ namespace Facility.Express
             while (!Program.disposing)
             {
                 Thread.Sleep(5);
+                if (Program.disposing)
+                {
+                    break;
+                }
                 DemoWrapper.PrintingContent content = Program.mtWrapper.GetPrinTitleContent(m_dutHandle);
                 if (content.bIsValide)
                 {
@@ -662,6 +670,10 @@ namespace Facility.Express
             while (!Program.disposing)
             {
                 Thread.Sleep(50);
+                if (Program.disposing)
+                {
+                    break;
+                }
                 DemoWrapper.DutTotalInfo info = Program.mtWrapper.GetDutInfo(m_dutHandle);
 
                 // Each poll queues its own update at Background priority, so the dispatcher
@@ -779,8 +791,7 @@ namespace Facility.Express
         private void txtPrintingTitle_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             txtPrintingTitle.Document.PageWidth = txtPrintingTitle.ActualWidth - 25;
-            // The title view divides by 75, but its minimum-size branch below still sets page
-            // width from m_maxNumber.
+            // The title view fits about 75 characters on a line, at the minimum size too.
             double size = txtPrintingTitle.Document.PageWidth / 75 * WidthToSizeIndex;
             if (size > 32)
             {
@@ -789,7 +800,7 @@ namespace Facility.Express
             if (size < 17)
             {
                 size = 17;
-                txtPrintingTitle.Document.PageWidth = size / WidthToSizeIndex * m_maxNumber;
+                txtPrintingTitle.Document.PageWidth = size / WidthToSizeIndex * 75;
             }
             txtPrintingTitle.FontSize = size;
         }

@@ -16,7 +16,7 @@ namespace Facility.Express
 {
     public partial class MainWindow : Window
     {
-        private static string ExeName = Environment.CurrentDirectory + "\\" + Process.GetCurrentProcess().ProcessName + ".exe"; 
+        private static string ExeName = Process.GetCurrentProcess().MainModule.FileName; 
 
         int m_dutStartNO = 1;
         int m_dutCount = 4;
@@ -275,9 +275,9 @@ namespace Facility.Express
                 Thread.Sleep(100);
                 
                 // The check runs on the UI thread because it reads the unit list and closes the
-                // window; this thread queues one such check every 100 ms until Program.disposing
-                // is set.
-                this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate()
+                // window; this thread runs one such check every 100 ms and waits for it, until
+                // Program.disposing is set.
+                this.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate()
                 {
                     if (m_dutControls != null)
                     {
@@ -287,14 +287,17 @@ namespace Facility.Express
                             IsNeedRestart |= d.getIsNeedClose;
                         }
 
-                        if (IsNeedRestart)
+                        if (IsNeedRestart && m_dutDisposed == DutTaskStataus.Normal)
                         {
                             {                              
                                 Thread.Sleep(100);
                                 // A new copy is started after Close, so the closing handler runs
-                                // first.
+                                // first, and only when that close went ahead.
                                 this.Close();
-                                Process.Start(ExeName);
+                                if (m_dutDisposed == DutTaskStataus.Disposed)
+                                {
+                                    Process.Start(ExeName);
+                                }
                             }
                         }
                     }
@@ -485,6 +488,10 @@ namespace Facility.Express
             {
                 // 让下去缓冲一下
                 Thread.Sleep(100);
+                if (Program.disposing)
+                {
+                    break;
+                }
 
                 // 得到状态
                 Statistics_CLR info_c = Program.mtWrapper.GetStatistics();
@@ -743,6 +750,7 @@ namespace Facility.Express
                 Thread.Sleep(10);
             }
             Program.disposing = true;
+            Program.mtWrapper.Dispose();
             // The state must be Disposed before Close is called; in the Disposing state the
             // closing handler would cancel this close.
             m_dutDisposed = DutTaskStataus.Disposed;

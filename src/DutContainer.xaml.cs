@@ -23,7 +23,6 @@ namespace Facility.Express
 
         private const double WidthToSizeIndex = 1.5;
         private const double ErrorCodeSizeIndex = 28;
-        private DutSizeChagedEventHandler changedEvent;
         private bool m_dutEnable = false;
         private bool m_WindowEnable = true;
         private DutSizeMode m_sizeMode = DutSizeMode.Normal;
@@ -47,36 +46,7 @@ namespace Facility.Express
         #endregion Private Members
 
         #region Event
-        public event DutSizeChagedEventHandler DutSizeChangedEvent
-        {
-            // Lock-free add: retries Delegate.Combine until no other thread has replaced
-            // changedEvent in between, so concurrent subscriptions are not lost.
-            add
-            {
-                DutSizeChagedEventHandler eventHandler = this.changedEvent;
-                DutSizeChagedEventHandler eventHandler2;
-                do
-                {
-                    eventHandler2 = eventHandler;
-                    DutSizeChagedEventHandler value2 = (DutSizeChagedEventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<DutSizeChagedEventHandler>(ref this.changedEvent, value2, eventHandler2);
-                }
-                while (eventHandler != eventHandler2);
-            }
-            // Same compare-and-swap retry as add, for removal.
-            remove
-            {
-                DutSizeChagedEventHandler eventHandler = this.changedEvent;
-                DutSizeChagedEventHandler eventHandler2;
-                do
-                {
-                    eventHandler2 = eventHandler;
-                    DutSizeChagedEventHandler value2 = (DutSizeChagedEventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<DutSizeChagedEventHandler>(ref this.changedEvent, value2, eventHandler2);
-                }
-                while (eventHandler != eventHandler2);
-            }
-        }
+        public event DutSizeChagedEventHandler DutSizeChangedEvent;
         #endregion Event
 
         #region Public Members
@@ -851,11 +821,11 @@ namespace Facility.Express
        
         private void txtPrinting_DoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (this.changedEvent != null)
+            if (this.DutSizeChangedEvent != null)
             {
                 // Handlers get the old and the new mode; the mode field is updated only after they
                 // run.
-                changedEvent(this, new DutSizeChangedEventArgs(m_sizeMode, DutSizeMode.Normal));
+                DutSizeChangedEvent(this, new DutSizeChangedEventArgs(m_sizeMode, DutSizeMode.Normal));
             }
             m_sizeMode = DutSizeMode.Normal;
             txtPrinting.Focus();          
@@ -863,9 +833,9 @@ namespace Facility.Express
 
         private void txtPrintingTitle_DoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (this.changedEvent != null)
+            if (this.DutSizeChangedEvent != null)
             {
-                changedEvent(this, new DutSizeChangedEventArgs(m_sizeMode, DutSizeMode.Maximized));
+                DutSizeChangedEvent(this, new DutSizeChangedEventArgs(m_sizeMode, DutSizeMode.Maximized));
             }
             m_sizeMode = DutSizeMode.Maximized;
             txtPrintingTitle.Focus();

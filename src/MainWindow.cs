@@ -289,15 +289,13 @@ namespace Facility.Express
 
                         if (IsNeedRestart && m_dutDisposed == DutTaskStataus.Normal)
                         {
-                            {                              
-                                Thread.Sleep(100);
-                                // A new copy is started after Close, so the closing handler runs
-                                // first, and only when that close went ahead.
-                                this.Close();
-                                if (m_dutDisposed == DutTaskStataus.Disposed)
-                                {
-                                    Process.Start(ExeName);
-                                }
+                            Thread.Sleep(100);
+                            // A new copy is started after Close, so the closing handler runs
+                            // first, and only when that close went ahead.
+                            this.Close();
+                            if (m_dutDisposed == DutTaskStataus.Disposed)
+                            {
+                                Process.Start(ExeName);
                             }
                         }
                     }
